@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum EffectFieldTileIndicatorType
+{
+	None,
+	Damage,
+	Defense,
+	Speed,
+	Initiative
+}

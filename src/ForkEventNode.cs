@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public struct ForkEventNode
+{
+	public Node node;
+	public VisualScript visual;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class WorldMapOverlay : MonoBehaviour
+{
+
+	public bool background;
+
+}
