@@ -548,9 +548,9 @@ public class CreatureStack : FieldObject, IBattleSceneActor
         var healingStackHealth = Mathf.Max(0, count - 1) * creatureMaxHealth + (hitPoints - missingHealth);
 
         var newHealth = healingStackHealth + value;
-        if (mode == CreatureStackHealing.Conservative)
+        if (mode == CreatureStackHealing.HitPointsOnly)
         {
-            // Conservative healing cannot restore lost creatures; Resurrect can, up to the
+            // HitPointsOnly healing cannot restore lost creatures; Resurrect can, up to the
             // starting count.
             newHealth = Mathf.Min(newHealth, count * creatureMaxHealth);
         }
