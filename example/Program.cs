@@ -16,58 +16,76 @@ public static class Program
         Host.Frame(FrameTime);
 
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while ((line = Console.ReadLine()) != null && Execute(line))
         {
-            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0)
-            {
-                continue;
-            }
-
-            switch (words[0])
-            {
-                case "frames":
-                    for (var i = int.Parse(words[1]); i > 0; --i)
-                    {
-                        Host.Frame(FrameTime);
-                    }
-                    break;
-                case "key":
-                    Host.PressKeys(words.Skip(1).Select(k => Enum.Parse<KeyCode>(k)).ToArray());
-                    Host.Frame(FrameTime);
-                    break;
-                case "tap":
-                    var button = Host.sceneObjects.Where(o => o.name == words[1] && o.activeInHierarchy)
-                        .Select(o => o.GetComponent<PPButtonBase>()).LastOrDefault(b => b != null);
-                    Console.WriteLine(button != null && button.DoTap() ? "tapped " + words[1] : "no button " + words[1]);
-                    Host.Frame(FrameTime);
-                    break;
-                case "touch":
-                    PPTouchManager.InjectBegin(Point(words));
-                    Host.Frame(FrameTime);
-                    break;
-                case "move":
-                    PPTouchManager.InjectMove(Point(words));
-                    Host.Frame(FrameTime);
-                    break;
-                case "release":
-                    PPTouchManager.InjectEnd();
-                    Host.Frame(FrameTime);
-                    break;
-                case "hover":
-                    PPTouchManager.InjectHover(Point(words));
-                    Host.Frame(FrameTime);
-                    break;
-                case "show":
-                    Show();
-                    break;
-                case "quit":
-                    return;
-                default:
-                    Console.WriteLine("unknown command " + words[0]);
-                    break;
-            }
         }
+    }
+
+    /// <summary>
+    /// Runs one input line; false for quit.
+    /// </summary>
+    public static bool Execute(string line)
+    {
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        switch (words.Length > 0 ? words[0] : "")
+        {
+            case "":
+                break;
+            case "frames":
+                Frames(int.Parse(words[1]));
+                break;
+            case "key":
+                Host.PressKeys(words.Skip(1).Select(k => Enum.Parse<KeyCode>(k)).ToArray());
+                Frames(1);
+                break;
+            case "tap":
+                Console.WriteLine(Tap(words[1]) ? "tapped " + words[1] : "no button " + words[1]);
+                Frames(1);
+                break;
+            case "touch":
+                PPTouchManager.InjectBegin(Point(words));
+                Frames(1);
+                break;
+            case "move":
+                PPTouchManager.InjectMove(Point(words));
+                Frames(1);
+                break;
+            case "release":
+                PPTouchManager.InjectEnd();
+                Frames(1);
+                break;
+            case "hover":
+                PPTouchManager.InjectHover(Point(words));
+                Frames(1);
+                break;
+            case "show":
+                Show();
+                break;
+            case "quit":
+                return false;
+            default:
+                Console.WriteLine("unknown command " + words[0]);
+                break;
+        }
+        return true;
+    }
+
+    public static void Frames(int count)
+    {
+        for (; count > 0; --count)
+        {
+            Host.Frame(FrameTime);
+        }
+    }
+
+    /// <summary>
+    /// Taps the newest active object of that name that has a button.
+    /// </summary>
+    public static bool Tap(string name)
+    {
+        var button = Host.sceneObjects.Where(o => o.name == name && o.activeInHierarchy)
+            .Select(o => o.GetComponent<PPButtonBase>()).LastOrDefault(b => b != null);
+        return button != null && button.DoTap();
     }
 
     static Vector2 Point(string[] words)

@@ -15,14 +15,21 @@ public static partial class Scenes
         { "battle", Battle },
     };
 
+    /// <summary>
+    /// Builds the named scene; every level, even the empty one (""), has the assets.
+    /// </summary>
     public static void Build(string name)
     {
+        Assets();
+        Items();
         Action build;
-        if (!table.TryGetValue(name, out build))
+        if (table.TryGetValue(name, out build))
+        {
+            build();
+        }
+        else if (name != "")
         {
             Debug.LogError("No scene " + name);
-            return;
         }
-        build();
     }
 }
