@@ -4,18 +4,11 @@ using Braveland.GameData;
 using UnityEngine;
 using Xunit;
 
-public class BootTests : SceneTest, IDisposable
+public class BootTests : SceneTest
 {
     public BootTests()
     {
         ProductsManager.CurrentProductId = 0;
-    }
-
-    // The boot scenes narrow the static language list: a new handler makes the next load offer the full list again.
-    public void Dispose()
-    {
-        Localization.LoadLanguages += delegate { };
-        Localization.currentLocale = SystemLanguage.English;
     }
 
     [Theory]

@@ -21,6 +21,9 @@ public abstract class SceneTest
             Directory.Delete(Host.dataPath, true);
         }
         Random.InitState(1);
+        // A boot scene narrows the static language list; a new handler makes the next load offer the full list.
+        Localization.LoadLanguages += delegate { };
+        Localization.currentLocale = SystemLanguage.English;
         Load("");
         Save.Current.FromElementary(null);
     }
