@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public static class AchievementManager
 {
-	static readonly HashSet<string> reported = new HashSet<string>();
+	public static readonly HashSet<string> reported = new HashSet<string>();
 
 	public static void ReportAchievement(string id)
 	{

@@ -125,15 +125,9 @@ namespace Braveland.GameData
 			Reset();
 		}
 
-		public virtual int GetAttributeValue(PlayerAttribute attr)
-		{
-			return AttributeBonuses[attr];
-		}
+		public abstract int GetAttributeValue(PlayerAttribute attr);
 
-		public virtual BattlePlayer CreateBattlePlayer(GameObject gameObject)
-		{
-			return gameObject.AddComponent<BattlePlayer>();
-		}
+		public abstract BattlePlayer CreateBattlePlayer(GameObject gameObject);
 
 		/// <summary>
 		/// Number of pending level-ups: LevelTable[Level].XP is the total needed for the next
@@ -203,9 +197,6 @@ namespace Braveland.GameData
 
 		public bool AddSpell(Spell spell)
 		{
-			if(spell == null)
-				return false;
-
 			int free = -1;
 			for(int i=0;i<Spells.Length;i++)
 			{
