@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Reflection;
 using UI = Braveland.Book2.UI;
 using Braveland.GameData;
 using UnityEngine;
@@ -6,21 +7,19 @@ using UnityEngine;
 public static partial class Scenes
 {
     static readonly PPSpriteBundle MapArt = new PPSpriteBundle().Add("idle", 4, 8f, 64, 64).Add("idle_rare", 6, 12f, 64, 64)
-        .Add("walk", 6, 12f, 64, 64).Add("tree", 1, 1f, 64, 96).Add("fill", 1, 1f, 200, 16);
+        .Add("walk", 6, 12f, 64, 64).Add("tree", 1, 1f, 64, 96).Add("fill", 1, 1f, 200, 16)
+        .Add("arrow", 1, 1f, 48, 48).Add("tultip_0", 1, 1f, 500, 100).Add("tultip_1", 1, 1f, 500, 100);
 
-    /// <summary>
-    /// The map (3000 × 1536 from the view's corner at 0, 0), its hero on four nodes, two units, the bars,
-    /// the debug panel, a level script with its event buttons, and the popup prefabs.
-    /// </summary>
+    // The map (3000 × 1536 from the view's corner at 0, 0) with the hero on four nodes, units, bars, debug panel,
+    // a level script with its event buttons, buttons that open the popups, and the popup prefabs.
     public static void WorldMapScene()
     {
         // Six kinds of units, so that joins can overflow the five army slots.
-        foreach (var unit in new[] { "Bandit", "Ghost", "Scout" })
+        if (!Host.resources.ContainsKey("Scout"))
         {
-            if (!Host.resources.ContainsKey(unit))
-            {
-                Creature(unit, 5, 5);
-            }
+            Creature("Bandit", 5, 5);
+            Creature("Ghost", 5, 5);
+            Creature("Scout", 5, 5);
         }
 
         var camera = Make.Camera("camera", 420f, 512f, -384f);
@@ -44,11 +43,10 @@ public static partial class Scenes
         hero.walkAnimation = "walk";
         hero.map = view;
         hero.speed = 300f;
-        var wolf = Make.Sprite<PPSprite>("wolf", view.transform, MapArt, "idle", 700f, -500f);
-        var tree = Make.Sprite<PPSprite>("tree", view.transform, MapArt, "tree", 500f, -450f);
-        wolf.gameObject.AddComponent<WorldMapUnitRare>();
-        tree.gameObject.AddComponent<WorldMapUnitRare>();
-        MapFader("units", view.transform, wolf, tree);
+        var units = new[] { Make.Sprite<PPSprite>("wolf", view.transform, MapArt, "idle", 700f, -500f), Make.Sprite<PPSprite>("tree", view.transform, MapArt, "tree", 500f, -450f) };
+        MapFader("units", view.transform, units);
+        units[0].gameObject.AddComponent<WorldMapUnitRare>();
+        units[1].gameObject.AddComponent<WorldMapUnitRare>();
 
         var map = Make.Add<WorldMap>("map");
         map.view = view;
@@ -70,29 +68,100 @@ public static partial class Scenes
 
         DebugPanel();
 
-        // The level script's events: buttons named after them.
         var events = new[] { "Join", "Spell", "Item", "Walk", "Gold", "XP", "Shake" };
         for (var i = 0; i < events.Length; ++i)
         {
             Make.Button<PPButtonBase>(events[i].ToLower(), null, -450f, 250f - 30f * i, script.gameObject, "On" + events[i] + "Tap");
         }
 
-        var skills = Popup<Popup>("skillsPopup");
+        var skills = Make.Prefab(Popup<Popup>("skillsPopup"));
         var army = Popup<UI.ArmyPopup>("armyPopup");
-        army.skillsButton = Make.Button<PPButtonBase>("skillsButton", army.transform, 100f, 200f);
-        army.skillsButton.objectReference = Make.Prefab(skills).gameObject;
+        army.skillsButton = Tab(army, skills);
+        army.okButton = Ok(army);
+        army.slots = new TextMesh[5];
+        for (var i = 0; i < 5; ++i)
+        {
+            army.slots[i] = Make.Add<TextMesh>("armySlot" + i, army.transform, 150f * i - 300f);
+        }
         map.armyPopupPrototype = Make.Prefab(army);
 
         var reward = Popup<RewardPopup>("rewardPopup");
         reward.message = Make.Text("message", reward.transform, "", 0f, 40f);
         reward.reward = Make.Text("reward", reward.transform);
         reward.icon = Make.Sprite<PPSprite>("icon", reward.transform, null, null, 0f, 100f);
-        reward.okButton = Make.Button<PPButtonBase>("okButton", reward.transform, 0f, -100f);
+        reward.okButton = Ok(reward);
         reward.opacityController.controllables = new MonoBehaviour[] { reward.message, reward.reward, reward.icon };
         map.rewardPopupPrototype = Make.Prefab(reward);
 
-        var arrow = Make.Add<BattleTutorialMessageArrow>("tutorialArrow");
-        map.tutorialMessageArrowPrototype = Make.Prefab(arrow);
+        var arrow = Make.Sprite<PPSprite>("tutorialArrow", null, MapArt, "arrow");
+        arrow.offset = new Vector2(24f, -24f);
+        var message = arrow.gameObject.AddComponent<BattleTutorialMessageArrow>();
+        message.arrow = arrow;
+        message.message = Make.Text("tutorialMessage", arrow.transform, "", 150f, -80f);
+        map.tutorialMessageArrowPrototype = Make.Prefab(message);
+
+        var items = Popup<UI.HeroItemsPopup>("itemsPopup");
+        items.okButton = Ok(items);
+        var row = Make.Add<HeroItemView>("row", items.transform);
+        row.itemButton = row.gameObject.AddComponent<PPButtonBase>();
+        row.iconButton = Make.Button<PPButtonBase>("iconButton", row.transform, -100f);
+        row.sellButton = Make.Button<PPButtonBase>("sellButton", row.transform, 100f);
+        row.itemImage = Make.Sprite<PPSprite>("image", row.iconButton.transform, null, null);
+        Make.Fader(row.gameObject, items.opacityController, 1f, row.itemImage);
+        row.gameObject.SetActive(false);
+        items.itemPrototype = row;
+
+        var heroPopup = Popup<UI.HeroPopup>("heroPopup");
+        heroPopup.skillsButton = Tab(heroPopup, skills);
+        heroPopup.okButton = Ok(heroPopup);
+        heroPopup.armyButton = Make.Button<PPButtonBase>("armyButton", heroPopup.transform, -100f, 200f);
+        heroPopup.itemsPopupPrototype = Make.Prefab(items);
+        var slots = new[] { "weapon", "armor", "ring", "amulet" };
+        for (var i = 0; i < 4; ++i)
+        {
+            var slot = Make.Sprite<PPSprite>(slots[i] + "Slot", heroPopup.transform, null, null, 100f * i - 150f).gameObject.AddComponent<HeroSlotView>();
+            slot.slot = (PlayerItemSlot)i;
+            slot.icon = slot.GetComponent<PPSprite>();
+            slot.button = slot.gameObject.AddComponent<PPButtonBase>();
+        }
+        heroPopup.opacityController.controllables = heroPopup.GetComponentsInChildren<PPSprite>();
+
+        var levelUp = Popup<UI.LevelUpPopup>("levelUpPopup");
+        levelUp.level = Make.Add<TextMesh>("newLevel", levelUp.transform, 0f, 100f);
+        levelUp.leadership = Make.Add<TextMesh>("leadership", levelUp.transform, 0f, 50f);
+        levelUp.rewardText = Make.Add<TextMesh>("rewardText", levelUp.transform);
+        levelUp.button = Ok(levelUp);
+        levelUp.skillPopupPrototype = skills;
+
+        var credits = Popup<Braveland.Book2.CreditsPopup>("creditsPopup");
+        credits.okButton = Ok(credits);
+        var qa = Make.Object("qa", credits.transform);
+        for (var i = 0; i < 3; ++i)
+        {
+            Make.Text("qa" + i, qa.transform, "Tester " + (i + 1));
+        }
+        Set(credits, "_qaContainer", qa.transform);
+
+        var tooltip = Make.Sprite<PPSprite>("skillTooltip", null, MapArt, "tultip_0").gameObject.AddComponent<UI.SkillTooltip>();
+        tooltip.GetComponent<PPSprite>().offset = new Vector2(246f, 48f);
+        var content = Make.Object("content", tooltip.transform, 252f, 28f, -0.5f).transform;
+        tooltip.textMesh = Make.Text("tooltipText", content, "", 0f, -60f);
+        tooltip.button = Make.Button<PPSpriteButton>("learnButton", tooltip.transform, 400f);
+        Make.Fader(tooltip.button.gameObject, null, 1f);
+        var layer = tooltip.gameObject.AddComponent<PPTech.TouchLayerArea>();
+        layer.TouchArea = new Rect(-4f, -2f, 500f, 100f);
+        Set(tooltip, "layer", layer);
+        Set(tooltip, "content", content);
+        Set(tooltip, "titleText", Make.Text("title", content));
+        Set(tooltip, "costText", Make.Text("cost", content, "", 200f));
+        Set(tooltip, "messageText", Make.Text("skillMessage", content, "", 0f, -30f));
+
+        var prefabs = new Component[] { Make.Prefab(heroPopup), map.armyPopupPrototype, Make.Prefab(levelUp), Make.Prefab(credits), Make.Prefab(tooltip) };
+        var opens = new[] { "Hero", "Army", "LevelUp", "Credits", "Tooltip" };
+        for (var i = 0; i < 5; ++i)
+        {
+            Make.Button<PPButtonBase>("open" + opens[i], null, -350f, 250f - 30f * i, script.gameObject, i < 4 ? "OnOpenTap" : "OnTooltipTap").objectReference = prefabs[i];
+        }
     }
 
     static void DebugPanel()
@@ -128,24 +197,39 @@ public static partial class Scenes
         return fader;
     }
 
-    /// <summary>
-    /// A popup root, hidden by its own opacity controller until it fades in; Make.Prefab it once built.
-    /// </summary>
+    // A popup root, hidden by its own opacity controller until it fades in.
     static T Popup<T>(string name) where T : Popup
     {
         var popup = Make.Add<T>(name);
         popup.opacityController = Make.Fader(popup.gameObject, null, 0f);
         return popup;
     }
+
+    static PPButtonBase Ok(Popup popup)
+    {
+        return Make.Button<PPButtonBase>("okButton", popup.transform, 0f, -200f);
+    }
+
+    static PPButtonBase Tab(Popup popup, Popup opens)
+    {
+        var tab = Make.Button<PPButtonBase>("skillsButton", popup.transform, 100f, 200f);
+        tab.objectReference = opens.gameObject;
+        return tab;
+    }
+
+    // A serialized field that the scene file sets and the code keeps private.
+    static void Set(Object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    }
 }
 
-/// <summary>
-/// The level's script: each button named after an event runs it.
-/// </summary>
+// The level's script: each event runs from the button named after it.
 public class ExampleMapScript : WorldMapScript
 {
     static readonly string[] units = { "Peon", "ArcherVagabond", "Wulf", "Bandit", "Ghost", "Scout" };
     int _joined, _node;
+    UI.SkillTooltip _tooltip;
 
     void OnJoinTap()
     {
@@ -172,6 +256,27 @@ public class ExampleMapScript : WorldMapScript
         Save.Current.Player.XP += 150;
     }
 
+    void OnOpenTap(PPButtonBase button)
+    {
+        Instantiate(button.ObjectReference);
+    }
+
+    // Shows the skill tooltip beside the button, or closes the one shown.
+    void OnTooltipTap(PPButtonBase button)
+    {
+        if (_tooltip)
+        {
+            _tooltip.Close();
+            return;
+        }
+        _tooltip = (UI.SkillTooltip)Instantiate(button.ObjectReference);
+        _tooltip.title = "Ice arrow";
+        _tooltip.cost = 2;
+        _tooltip.message = "Needs level 2";
+        _tooltip.text = "Hits one enemy with ice, more with each point of wisdom";
+        _tooltip.Show(button.transform.position);
+    }
+
     void OnShakeTap()
     {
         map.view.Shake(20f, 20f);
@@ -183,9 +288,7 @@ public class ExampleMapScript : WorldMapScript
         Debug.Log("event done");
     }
 
-    /// <summary>
-    /// The hero walks to the next node, the camera easing after him.
-    /// </summary>
+    // The hero walks to the next node, the camera easing after him.
     void OnWalkTap()
     {
         StartCoroutine(Walk());

@@ -130,8 +130,7 @@ public class WorldMapTests : SceneTest
         hero.SetDirection(new Vector2(-1f, 0f));
         hero.SetWalking(2f);
         Assert.Equal(45f, hero.transform.position.z);
-        Assert.False(node0.hasHero);
-        Assert.True(node1.hasHero);
+        Assert.Equal((false, true), (node0.hasHero, node1.hasHero));
         Assert.Equal(-1f, sprite.scale.x);
         Assert.Equal("walk", sprite.currentSprite);
         hero.SetIdle();
