@@ -90,3 +90,87 @@ public struct DamageInput
 	public float damageFactor;
 	
 }
+
+/// <summary>
+/// Something a stack or a player does on a tile; on a creature it is the creature's action. A
+/// plain action deals its damage to the stack on the tile.
+/// </summary>
+public class ActionBase : MonoBehaviour
+{
+    public ActionDamage damage;
+
+    public BattlePlayer player { get; protected set; }
+    public CreatureStack owner { get; protected set; }
+    public FieldTile targetTile { get; protected set; }
+    public AnimationSequence animationSequence { get; protected set; }
+
+    /// <summary>
+    /// Performs the action on the tile in a new animation sequence: its own animation parts,
+    /// then Apply. False when it is not available.
+    /// </summary>
+    public bool Perform(FieldTile target)
+    {
+        UpdateState();
+        if (!IsAvailable())
+        {
+            return false;
+        }
+
+        targetTile = target;
+        animationSequence = BattleScene.current.StartAction();
+        foreach (var animation in GetComponents<AnimationBase>())
+        {
+            animation.SetOwner(owner);
+            animation.SetTarget(target);
+            animationSequence.Play(animation);
+        }
+
+        Apply(target);
+        return true;
+    }
+
+    /// <summary>
+    /// The owner is the stack the action's creature stands in, else the player it belongs to.
+    /// </summary>
+    public void UpdateState()
+    {
+        owner = GetComponentInParent<CreatureStack>();
+        player = owner ? owner.player : GetComponentInParent<BattlePlayer>();
+    }
+
+    public virtual bool IsAvailable()
+    {
+        return true;
+    }
+
+    public float GetAverageDamage()
+    {
+        return CreatureStack.CalculateDamageData(null, owner, this, damage, 1f).average;
+    }
+
+    public bool CanRetaliate()
+    {
+        return damage.type != ActionDamageType.None;
+    }
+
+    /// <summary>
+    /// An enemy stack stands on the tile.
+    /// </summary>
+    public bool CanTarget(FieldTile tile)
+    {
+        return tile.creature && tile.creature.player != player;
+    }
+
+    public virtual void Apply(FieldTile target)
+    {
+        if (target.creature)
+        {
+            target.creature.TakeActionDamage(owner, this, damage, 1f, animationSequence);
+        }
+    }
+
+    public virtual DamageInput GetDamageInput(FieldTile target)
+    {
+        return damage.CreateDamageInput(1f);
+    }
+}

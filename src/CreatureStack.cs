@@ -882,6 +882,9 @@ public class CreatureStack : FieldObject, IBattleSceneActor
 
     public void SetDamageIndicator(ActionBase action)
     {
+        action.UpdateState();
+        var data = CalculateDamageDataWithEffects(this, action.owner, 1, action, action.GetDamageInput(tile));
+        indication.damageIndicator.SetDamage(Mathf.FloorToInt(data.minValue), Mathf.FloorToInt(data.maxValue));
     }
 
     public void SetOrder(string value)

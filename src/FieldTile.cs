@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 using Braveland.GameData;
@@ -51,4 +52,49 @@ public enum BattleTileType {
 	
 	MoveActivate
 	
+}
+
+/// <summary>
+/// One hex of the field: its creature, the objects placed on it and the corpses left there.
+/// </summary>
+public class FieldTile : MonoBehaviour
+{
+    public int column;
+    public int row;
+
+    public readonly List<FieldObject> placeables = new List<FieldObject>();
+    public readonly List<CreatureStack> deadCreatures = new List<CreatureStack>();
+
+    public CreatureStack creature { get; set; }
+
+    /// <summary>
+    /// Axial coordinates, so each neighbour is a fixed step away (Utilities.Directions).
+    /// </summary>
+    public int index
+    {
+        get { return row * Utilities.FieldWidth + column; }
+    }
+
+    public void DetachPlaceable(FieldObject placeable)
+    {
+        placeables.Remove(placeable);
+    }
+
+    public bool IsFreeFor(FieldObject obj)
+    {
+        return !creature && placeables.Count == 0;
+    }
+
+    /// <summary>
+    /// A creature may stand on passable objects such as traps.
+    /// </summary>
+    public bool IsFreeForCreature(Creature creature)
+    {
+        return !this.creature && placeables.TrueForAll(p => p.isPassable);
+    }
+
+    public void AddDeadCreature(CreatureStack stack)
+    {
+        deadCreatures.Add(stack);
+    }
 }
