@@ -17,10 +17,46 @@ public static partial class Scenes
         Creature("ArcherVagabond", 15, 10, 2, 3);
         Creature("Wulf", 20, 18, 2, 4);
 
+        Creature("Jinn", 25, 30, 3, 5).gameObject.AddComponent<JinnFakeCreature>();
+
+        var frozen = Make.Add<CreatureStackEffectBuilder>("Frozen");
+        frozen.indication = CreatureStackEffectIndication.Negative;
+        frozen.initiative = -3;
+        frozen.visual = Make.Prefab(Make.Sprite<PPSprite>("ice", null, null, "ice_block")).gameObject.AddComponent<CreatureStackEffectVisual>();
+        Host.resources["Frozen"] = Make.Prefab(frozen).gameObject;
+
         var iceArrow = Spell<IceArrowSpell>("Wizard.IceArrow", 2);
         iceArrow.minDamageFactor = 0.1f;
         iceArrow.maxDamageFactor = 0.2f;
         iceArrow.wisdomBonus = 0.1f;
+        iceArrow.effect = frozen;
+        var iceArrowUp = Spell<IceArrowSpell>("Wizard.IceArrow.Up", 2);
+        iceArrowUp.minDamageFactor = iceArrowUp.maxDamageFactor = 0.3f;
+
+        var fireRain = Spell<FireRainSpell>("Wizard.FireRain", 3);
+        fireRain.minDamageFactor = 0.05f;
+        fireRain.maxDamageFactor = 0.1f;
+        fireRain.wisdomBonus = 0.1f;
+        var heal = Spell<HealSpell>("Wizard.Heal", 2);
+        heal.minHealFactor = 0.1f;
+        heal.maxHealFactor = 0.2f;
+        heal.wisdomBonus = 0.1f;
+        Spell<DispellSpell>("Wizard.Dispell", 1);
+
+        var iceTrap = Spell<SpawnTrapSpell>("Wizard.IceTrap", 3);
+        iceTrap.minDamageFactor = 0.05f;
+        iceTrap.maxDamageFactor = 0.1f;
+        iceTrap.wisdomBonus = 0.1f;
+        iceTrap.trapPrototype = Make.Add<Trap>("IceTrap");
+        Make.Fader(iceTrap.trapPrototype.gameObject, null, 1f, Make.Sprite<PPSprite>("sprite", iceTrap.trapPrototype.transform, null, "ice_trap"));
+        iceTrap.trapPrototype.gameObject.SetActive(false);
+        Make.Prefab(iceTrap.trapPrototype);
+
+        var summon = Spell<SummonCreatureSpell>("Wizard.SummonJinn", 4);
+        summon.creature = Resources.Load<Creature>("Jinn");
+        summon.minFactor = 0.5f;
+        summon.maxFactor = 0.6f;
+        summon.summonLimit = 2;
     }
 
     /// <summary>
@@ -46,6 +82,7 @@ public static partial class Scenes
         var spell = Make.Add<T>(className);
         spell.className = className;
         spell.rageCost = rageCost;
+        spell.gameObject.AddComponent<ManaCounterAnimation>().delta = -rageCost;
         Host.resources[className] = Make.Prefab(spell).gameObject;
         return spell;
     }

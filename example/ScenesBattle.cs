@@ -1,3 +1,6 @@
+using System.Reflection;
+using Braveland.Book2;
+using Braveland.GameData;
 using UnityEngine;
 
 public static partial class Scenes
@@ -7,6 +10,12 @@ public static partial class Scenes
     /// </summary>
     public static void Battle()
     {
+        // The hero has learned the Book2 spells; the spell buttons pick them by slot.
+        foreach (var spell in new[] { "Wizard.IceArrow", "Wizard.FireRain", "Wizard.Heal", "Wizard.Dispell", "Wizard.IceTrap", "Wizard.SummonJinn" })
+        {
+            Save.Current.Player.AddSpell(global::Spell.Find(spell));
+        }
+
         DungeonSession.enemyArmy = new[] { CreatureMetadata.Find("Wulf"), CreatureMetadata.Find("Peon") };
         DungeonSession.minLeadership = 60;
         DungeonSession.maxLeadership = 100;
@@ -16,9 +25,15 @@ public static partial class Scenes
         scene.uiCamera = Make.Camera("uiCamera", 384f);
         scene.field = Make.Add<BattleField>("field", null, -280f, 150f, BattleMapLayers.Tiles);
         scene.field.size = new Vector2(560f, 300f);
+        scene.gameObject.AddComponent<SpellBar>();
+        for (var i = 0; i < 6; ++i)
+        {
+            Make.Button<PPButtonBase>("spell" + i, null, -420f, 250f - i * 40f, scene.gameObject, "OnSpell").index = i;
+        }
+
         for (var i = 0; i < Utilities.FieldWidth * Utilities.FieldHeight; ++i)
         {
-            var tile = Make.Add<FieldTile>("tile" + i, scene.field.transform);
+            var tile = Make.Button<PPButtonBase>("tile" + i, scene.field.transform, 0f, 0f, scene.gameObject, "OnTile").gameObject.AddComponent<FieldTile>();
             tile.transform.position = Hex(i);
             tile.column = i % Utilities.FieldWidth;
             tile.row = i / Utilities.FieldWidth;
@@ -28,10 +43,23 @@ public static partial class Scenes
         Stack("ArcherVagabond", 6, 24);
         for (var row = 0; row < Utilities.FieldHeight; ++row)
         {
-            var slot = Make.Add<Braveland.Book2.DungeonEnemySlot>("slot" + row);
+            var slot = Make.Add<DungeonEnemySlot>("slot" + row);
             slot.slotNumber = row;
             slot.transform.position = Hex(row * Utilities.FieldWidth + Utilities.FieldWidth - 1);
         }
+
+        var trap = Make.Add<JungleTrap>("JungleTrap");
+        trap.transform.position = Hex(19);
+        trap.damage = new ActionDamage { type = ActionDamageType.Physical, minValue = 10, maxValue = 15 };
+        trap.effect = new ActionEffect { effect = Resources.Load<CreatureStackEffectBuilder>("Frozen"), successPercent = 50 };
+        Set(trap, "_coverSprite", Make.Sprite<PPSprite>("cover", trap.transform, null, "jungle_cover"));
+        var trapSprite = Make.Sprite<PPSprite>("trap", trap.transform, null, "trap_open");
+        trapSprite.opacity = 0f;
+        Set(trap, "_trapSprite", trapSprite);
+        Set(trap, "_trapSpriteClosed", "trap_closed");
+        var particles = trap.gameObject.AddComponent<ParticleReference>();
+        particles.duration = 1f;
+        Set(trap, "_particleEffect", particles);
 
         var bars = new PPSpriteBundle().Add("bar", 1, 0f, 40, 6);
         scene.creatureStackIndicationPrototype = Indication(bars);
@@ -67,6 +95,14 @@ public static partial class Scenes
         creature.gameObject.AddComponent<CreatureStackBuilder>().count = count;
     }
 
+    /// <summary>
+    /// A private serialized field, as the scene file sets it.
+    /// </summary>
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
     static GameObject Indication(PPSpriteBundle bars)
     {
         var indication = Make.Add<CreatureStackIndication>("indication");
@@ -90,5 +126,25 @@ public static partial class Scenes
         indication.helpVisual = Make.Fader(Make.Object("help", t), null, 0f);
         indication.helpButton = Make.Button<PPButtonBase>("helpButton", indication.helpVisual.transform);
         return Make.Prefab(indication).gameObject;
+    }
+}
+
+/// <summary>
+/// The battle UI's part in the example: a spell button picks one of the hero's spells, a tile
+/// button casts it there.
+/// </summary>
+public class SpellBar : MonoBehaviour
+{
+    int _spell;
+
+    void OnSpell(PPButtonBase button)
+    {
+        _spell = button.Index;
+    }
+
+    void OnTile(PPButtonBase button)
+    {
+        var spell = BattleScene.current.userPlayer.availableSpells[_spell];
+        Debug.Log(spell.className + (spell.Perform(button.GetComponent<FieldTile>()) ? " cast" : " refused"));
     }
 }

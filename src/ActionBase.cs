@@ -116,6 +116,7 @@ public class ActionBase : MonoBehaviour
             return false;
         }
 
+        Spend();
         targetTile = target;
         animationSequence = BattleScene.current.StartAction();
         foreach (var animation in GetComponents<AnimationBase>())
@@ -141,6 +142,10 @@ public class ActionBase : MonoBehaviour
     public virtual bool IsAvailable()
     {
         return true;
+    }
+
+    protected virtual void Spend()
+    {
     }
 
     public float GetAverageDamage()

@@ -9,6 +9,7 @@ public class BattlePlayer : MonoBehaviour
     public int maxMana;
     public int mana;
     public int spellsPerTurn = 1;
+    public int spellsCast;
     public Spell[] availableSpells;
     public bool onRightSide;
     public List<CreatureStack> totalArmy = new List<CreatureStack>();

@@ -54,8 +54,9 @@ public class BattleScene : SingletonBehaviour<BattleScene>
     public int actionNumber { get; private set; }
 
     /// <summary>
-    /// Makes the user's player from the saved hero and the enemy one, then a stack from every
-    /// stack builder on its tile, for the player of that half of the field.
+    /// Makes the user's player from the saved hero and the enemy one, places the scene's field
+    /// objects on their tiles, then makes a stack from every stack builder on its tile, for the
+    /// player of that half of the field.
     /// </summary>
     private void Start()
     {
@@ -64,6 +65,11 @@ public class BattleScene : SingletonBehaviour<BattleScene>
         enemyPlayer = new GameObject("enemyPlayer").AddComponent<BattlePlayer>();
         enemyPlayer.onRightSide = true;
         rageButton.value = userPlayer.mana;
+
+        foreach (var obj in FindObjectsOfType<FieldObject>())
+        {
+            PlaceObject(obj, field.GetTile(obj.transform.position));
+        }
 
         foreach (var builder in FindObjectsOfType<CreatureStackBuilderBase>())
         {
@@ -134,13 +140,15 @@ public class BattleScene : SingletonBehaviour<BattleScene>
     }
 
     /// <summary>
-    /// Effects whose rounds ran out end, then the living stacks start a new turn.
+    /// The players may cast again, effects whose rounds ran out end, then the living stacks start
+    /// a new turn.
     /// </summary>
     public void NextRound()
     {
         ++currentRound;
         foreach (var player in new[] { userPlayer, enemyPlayer })
         {
+            player.spellsCast = 0;
             foreach (var stack in player.aliveArmy)
             {
                 if (stack.hasEffects)

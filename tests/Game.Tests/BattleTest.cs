@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Loads the example's battle; a test runs the first frame (the set-up) itself.
+/// Loads the example's battle; each test runs the first frame (the set-up) itself.
 /// </summary>
 public abstract class BattleTest : SceneTest
 {
@@ -10,31 +10,12 @@ public abstract class BattleTest : SceneTest
         Load("battle");
     }
 
-    protected static BattleScene Scene
-    {
-        get { return BattleScene.current; }
-    }
+    protected static BattleScene Scene => BattleScene.current;
 
-    protected static FieldTile Tile(int index)
-    {
-        return Find<FieldTile>("tile" + index);
-    }
+    protected static FieldTile Tile(int index) => Find<FieldTile>("tile" + index);
 
-    protected static CreatureStack At(int index)
-    {
-        return Tile(index).creature;
-    }
+    protected static CreatureStack At(int index) => Tile(index).creature;
 
     protected static CreatureStack Add(string creature, BattlePlayer player, int tile, int count)
-    {
-        return Scene.InstantiateCreature(Resources.Load<Creature>(creature), player, Tile(tile), count);
-    }
-
-    protected static CreatureStackEffectBuilder Effect(CreatureStackEffectIndication indication, CreatureStackEffectType type)
-    {
-        var effect = new GameObject("effect").AddComponent<CreatureStackEffectBuilder>();
-        effect.indication = indication;
-        effect.type = type;
-        return effect;
-    }
+        => Scene.InstantiateCreature(Resources.Load<Creature>(creature), player, Tile(tile), count);
 }

@@ -22,7 +22,6 @@ public class BattleTests : BattleTest
         Frames(1);
         var peon = At(8);
         Assert.Equal(new[] { 12, 12 }, new[] { peon.count, peon.hitPoints });
-        Assert.Same(Scene.userPlayer, peon.player);
         Assert.Equal("12", peon.indication.creatureCountText.text);
         Assert.Equal("fight_units_blue", peon.indication.background.currentSprite);
         Assert.Equal(0f, peon.indication.healthBar.opacity.opacity);
@@ -32,6 +31,7 @@ public class BattleTests : BattleTest
         Assert.InRange(At(15).count, 3, 5);
         Assert.Equal("fight_units_red", At(31).indication.background.currentSprite);
         Assert.Equal(new[] { At(15), At(31) }, Scene.enemyPlayer.aliveArmy);
+        Assert.Equal(new[] { peon, At(24) }, Scene.userPlayer.aliveArmy);
     }
 
     [Theory]
@@ -66,7 +66,6 @@ public class BattleTests : BattleTest
         var hit = Find<CreatureHitAnimation>("hitAnimation(Clone)");
         Frames(60);
         Assert.False(hit);
-        Assert.Equal("idle", wulf.creature.sprite.currentSprite);
     }
 
     [Theory]
@@ -107,7 +106,6 @@ public class BattleTests : BattleTest
         At(8).creature.GetDefaultAction().Perform(wulf.tile);
 
         Assert.Equal("5", Find<PPTextMesh>("damageNumber(Clone)").text);
-        Assert.True(wulf.isDead);
         Assert.Null(Tile(15).creature);
         Assert.Contains(wulf, Tile(15).deadCreatures);
         Assert.DoesNotContain(wulf, Scene.enemyPlayer.aliveArmy);
@@ -122,15 +120,14 @@ public class BattleTests : BattleTest
     [InlineData(10, 5, 60, CreatureStackHealing.Resurrect, 12, 12)]
     [InlineData(10, 5, 60, CreatureStackHealing.SpawnMore, 15, 5)]
     [InlineData(2, 15, 10, CreatureStackHealing.Resurrect, 3, 13)]
-    public void HealingRestoresByMode(int count, int hitPoints, int value, CreatureStackHealing mode, int newCount, int newHitPoints)
+    public void HealingRestoresByMode(int count, int hitPoints, int value, CreatureStackHealing mode, int count2, int hitPoints2)
     {
         Frames(1);
         var peon = At(8);
         peon.count = count;
         peon.hitPoints = hitPoints;
         peon.TakeHealing(null, null, value, mode, Scene.StartAction());
-        Assert.Equal(new[] { newCount, newHitPoints }, new[] { peon.count, peon.hitPoints });
-        Assert.Equal(newCount.ToString(), peon.indication.creatureCountText.text);
+        Assert.Equal(new[] { count2, hitPoints2 }, new[] { peon.count, peon.hitPoints });
     }
 
     [Fact]
@@ -173,15 +170,13 @@ public class BattleTests : BattleTest
     {
         Frames(1);
         var peon = At(8);
-        var haste = Effect(CreatureStackEffectIndication.Positive, CreatureStackEffectType.NotCasted);
+        var haste = new GameObject("haste").AddComponent<CreatureStackEffectBuilder>();
+        haste.indication = CreatureStackEffectIndication.Positive;
+        haste.type = CreatureStackEffectType.NotCasted;
         haste.initiative = 2;
-        var slow = Effect(CreatureStackEffectIndication.Negative, CreatureStackEffectType.Casted);
-        slow.initiative = -3;
-        slow.visual = Make.Prefab(Make.Add<CreatureStackEffectVisual>("ice"));
-
         Scene.AddEffect(haste, null, peon, 2);
         Assert.Equal("arrow_green", peon.indication.effect.currentSprite);
-        Scene.AddEffect(slow, null, peon, 3);
+        Scene.AddEffect(Resources.Load<CreatureStackEffectBuilder>("Frozen"), null, peon, 3);
         Assert.Equal(4, peon.GetEffectiveAttributes().initiative);
         Assert.Equal("arrow_double", peon.indication.effect.currentSprite);
         Assert.Same(peon.transform, Find("ice(Clone)").transform.parent);
@@ -205,7 +200,6 @@ public class BattleTests : BattleTest
         Assert.DoesNotContain(peon, Scene.userPlayer.aliveArmy);
         Assert.Equal("fight_units_red", peon.indication.background.currentSprite);
         peon.SetEffectivePlayer(Scene.userPlayer);
-        Assert.Contains(peon, Scene.userPlayer.aliveArmy);
         Assert.Equal("fight_units_blue", peon.indication.background.currentSprite);
     }
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// A spell cast on a chosen tile.
+/// </summary>
+public class TargetedSpell : Spell
+{
+}
