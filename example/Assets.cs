@@ -16,6 +16,10 @@ public static partial class Scenes
         Creature("Peon", 10, 12, 1, 2);
         Creature("ArcherVagabond", 15, 10, 2, 3);
         Creature("Wulf", 20, 18, 2, 4);
+        // Six kinds of units in all, so that joins on the world map can overflow the five army slots.
+        Creature("Bandit", 5, 5, 1, 2);
+        Creature("Ghost", 5, 5, 1, 2);
+        Creature("Scout", 5, 5, 1, 2);
 
         Creature("Jinn", 25, 30, 3, 5).gameObject.AddComponent<JinnFakeCreature>();
 

@@ -14,14 +14,6 @@ public static partial class Scenes
     // a level script with its event buttons, buttons that open the popups, and the popup prefabs.
     public static void WorldMapScene()
     {
-        // Six kinds of units, so that joins can overflow the five army slots.
-        if (!Host.resources.ContainsKey("Scout"))
-        {
-            Creature("Bandit", 5, 5);
-            Creature("Ghost", 5, 5);
-            Creature("Scout", 5, 5);
-        }
-
         var camera = Make.Camera("camera", 420f, 512f, -384f);
         camera.gameObject.AddComponent<PPGraphicsCore>().originalCameraSize = 384f;
         camera.gameObject.AddComponent<WorldMapCameraConfiguration>();
@@ -181,6 +173,7 @@ public static partial class Scenes
 
         panel.ghostText = Make.Text("ghostText", panel.debugPanel.transform, "Ghost", 100f, -270f);
         panel.noChatsText = Make.Text("noChatsText", panel.debugPanel.transform, "No chats", 100f, -300f);
+        panel.debugPanel.controllables = new MonoBehaviour[] { panel.ghostText, panel.noChatsText };
         panel.difficulties = new PPButtonBase[3];
         for (var i = 0; i < 3; ++i)
         {
