@@ -96,21 +96,29 @@ public static class Program
     public static void Show()
     {
         Console.WriteLine("level " + Application.loadedLevelName);
-        foreach (var go in Host.sceneObjects.Where(o => o.activeInHierarchy))
+        foreach (var go in Host.sceneObjects.Where(o => o.transform.parent == null))
         {
-            var depth = 0;
-            for (var t = go.transform.parent; t != null; t = t.parent)
-            {
-                ++depth;
-            }
+            Show(go.transform, 0);
+        }
+    }
 
-            var p = go.transform.position;
-            var text = string.Format(CultureInfo.InvariantCulture, "{0}{1} ({2:0.##}, {3:0.##}, {4:0.##})", new string(' ', 2 * depth), go.name, p.x, p.y, p.z);
-            foreach (var c in go.GetComponents<Component>())
-            {
-                text += Describe(c);
-            }
-            Console.WriteLine(text);
+    static void Show(Transform transform, int depth)
+    {
+        if (!transform.gameObject.activeSelf)
+        {
+            return;
+        }
+
+        var p = transform.position;
+        var text = string.Format(CultureInfo.InvariantCulture, "{0}{1} ({2:0.##}, {3:0.##}, {4:0.##})", new string(' ', 2 * depth), transform.gameObject.name, p.x, p.y, p.z);
+        foreach (var c in transform.gameObject.GetComponents<Component>())
+        {
+            text += Describe(c);
+        }
+        Console.WriteLine(text);
+        for (var i = 0; i < transform.childCount; ++i)
+        {
+            Show(transform.GetChild(i), depth + 1);
         }
     }
 
