@@ -111,7 +111,6 @@ public static class JValueExtensions
     static T To<T>(JValue value) => value is JScalar s ? (T)Convert.ChangeType(s.value, typeof(T), CultureInfo.InvariantCulture) : default;
     static JValue At(JArray array, int index) => array != null && index >= 0 && index < array.Count ? array[index] : null;
     public static int Int(this JObject value, string key) => To<int>(value?[key]);
-    public static float Float(this JObject value, string key) => To<float>(value?[key]);
     public static string String(this JObject value, string key) => To<string>(value?[key]);
     public static bool Bool(this JValue value, string key) => To<bool>((value as JObject)?[key]);
     public static JArray Array(this JObject value, string key) => value?[key] as JArray;

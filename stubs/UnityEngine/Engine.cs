@@ -16,12 +16,6 @@ public class Camera : Behaviour
 
     Vector3 half => new(orthographicSize * aspect, orthographicSize, 1);
     public Vector3 ScreenToWorldPoint(Vector3 position) => transform.position + Vector3.Scale(half, new(2 * position.x / Screen.width - 1, 2 * position.y / Screen.height - 1, position.z));
-
-    public Vector3 WorldToScreenPoint(Vector3 position)
-    {
-        Vector3 d = position - transform.position;
-        return new((d.x / half.x + 1) * Screen.width / 2, (d.y / half.y + 1) * Screen.height / 2, d.z);
-    }
 }
 
 public class TextMesh : Component
@@ -71,16 +65,12 @@ public static class Input
 
 public enum KeyCode
 {
-    A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-    Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-    F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-    LeftControl, RightControl, LeftAlt, RightAlt, LeftShift, RightShift, LeftWindows, RightWindows,
-    Escape, Return, Space
+    D, Alpha1, F6, F7, F8, LeftControl, RightControl, LeftAlt, RightAlt, LeftWindows, RightWindows
 }
 
 public enum SystemLanguage
 {
-    English, Russian, German, French, Spanish, Italian, Unknown
+    English, Russian
 }
 
 public static class PlayerPrefs
@@ -90,15 +80,9 @@ public static class PlayerPrefs
     static T Get<T>(string key, T defaultValue) => values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
     public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
     public static void SetInt(string key, int value) => values[key] = value;
-    public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
-    public static void SetString(string key, string value) => values[key] = value;
     public static bool HasKey(string key) => values.ContainsKey(key);
     public static void DeleteKey(string key) => values.Remove(key);
     public static void DeleteAll() => values.Clear();
-
-    public static void Save()
-    {
-    }
 }
 
 public static class Debug

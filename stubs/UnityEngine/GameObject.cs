@@ -69,7 +69,6 @@ public sealed class GameObject : Object
 
     // Every script here with a method of that name (0 or 1 parameter, any visibility).
     public void SendMessage(string methodName, object value = null) => Array.ForEach(GetComponents<MonoBehaviour>(), b => b.Send(methodName, value));
-    public void BroadcastMessage(string methodName) => Array.ForEach(GetComponentsInChildren<MonoBehaviour>(), b => b.Send(methodName));
 
     // Self first, then children depth first.
     internal void Collect<T>(List<T> list, bool includeInactive)

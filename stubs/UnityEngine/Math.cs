@@ -11,10 +11,8 @@ public static class Mathf
     public const float PI = (float)Math.PI;
     public const float Epsilon = float.Epsilon;
     public static float Sin(float f) => (float)Math.Sin(f);
-    public static float Sqrt(float f) => (float)Math.Sqrt(f);
     public static float Abs(float f) => Math.Abs(f);
     public static int Abs(int value) => Math.Abs(value);
-    public static float Sign(float f) => f >= 0 ? 1 : -1;
     public static float Min(float a, float b) => a < b ? a : b;
     public static int Min(int a, int b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
@@ -24,9 +22,7 @@ public static class Mathf
     public static float Clamp01(float value) => Clamp(value, 0, 1);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static float Round(float f) => (float)Math.Round(f);
-    public static int RoundToInt(float f) => (int)Math.Round(f);
     public static int FloorToInt(float f) => (int)Math.Floor(f);
-    public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8);
 
     public static float PingPong(float t, float length)
@@ -47,13 +43,8 @@ public struct Vector2
     }
 
     public static Vector2 zero => new(0, 0);
-    public static Vector2 one => new(1, 1);
-    public static Vector2 up => new(0, 1);
-    public static Vector2 right => new(1, 0);
     public float sqrMagnitude => x * x + y * y;
     public float magnitude => (float)Math.Sqrt(sqrMagnitude);
-    public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : zero;
-    public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
     public static Vector2 Scale(Vector2 a, Vector2 b) => new(a.x * b.x, a.y * b.y);
     public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
@@ -86,14 +77,9 @@ public struct Vector3
 
     public static Vector3 zero => new(0, 0, 0);
     public static Vector3 one => new(1, 1, 1);
-    public static Vector3 up => new(0, 1, 0);
-    public static Vector3 right => new(1, 0, 0);
     public float sqrMagnitude => x * x + y * y + z * z;
     public float magnitude => (float)Math.Sqrt(sqrMagnitude);
-    public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
-    public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     public static Vector3 Scale(Vector3 a, Vector3 b) => new(a.x * b.x, a.y * b.y, a.z * b.z);
-    public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
@@ -129,11 +115,6 @@ public struct Rect
     public float width { get; set; }
     public float height { get; set; }
 
-    public float xMin => x;
-    public float yMin => y;
-    public float xMax => x + width;
-    public float yMax => y + height;
-    public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
 }
 
 public struct Color
@@ -149,9 +130,7 @@ public struct Color
     }
 
     public static Color red => new(1, 0, 0);
-    public static Color green => new(0, 1, 0);
     public static Color yellow => new(1, 0.92f, 0.016f);
     public static Color black => new(0, 0, 0);
     public static Color white => new(1, 1, 1);
-    public static Color clear => new(0, 0, 0, 0);
 }
