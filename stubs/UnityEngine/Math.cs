@@ -114,7 +114,6 @@ public struct Rect
     public float y { get; set; }
     public float width { get; set; }
     public float height { get; set; }
-
 }
 
 public struct Color
