@@ -106,12 +106,12 @@ public class ActionBase : MonoBehaviour
 
     /// <summary>
     /// Performs the action on the tile in a new animation sequence: its own animation parts,
-    /// then Apply. False when it is not available.
+    /// then Apply. False when it is not available or the battle's last action still plays.
     /// </summary>
     public bool Perform(FieldTile target)
     {
         UpdateState();
-        if (!IsAvailable())
+        if (!IsAvailable() || BattleScene.current.isActionRunning)
         {
             return false;
         }

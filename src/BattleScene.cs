@@ -53,6 +53,13 @@ public class BattleScene : SingletonBehaviour<BattleScene>
     public int currentRound { get; private set; }
     public int actionNumber { get; private set; }
 
+    private int _runningActions;
+
+    public bool isActionRunning
+    {
+        get { return _runningActions > 0; }
+    }
+
     /// <summary>
     /// Makes the user's player from the saved hero and the enemy one, places the scene's field
     /// objects on their tiles, then makes a stack from every stack builder on its tile, for the
@@ -135,8 +142,15 @@ public class BattleScene : SingletonBehaviour<BattleScene>
     {
         ++actionNumber;
         var animationSequence = new AnimationSequence();
-        StartCoroutine(animationSequence.Run());
+        StartCoroutine(RunAction(animationSequence));
         return animationSequence;
+    }
+
+    private IEnumerator RunAction(AnimationSequence animationSequence)
+    {
+        ++_runningActions;
+        yield return animationSequence.Run();
+        --_runningActions;
     }
 
     /// <summary>
@@ -165,6 +179,11 @@ public class BattleScene : SingletonBehaviour<BattleScene>
 
     public void AddEffect(CreatureStackEffectBuilder effect, BattlePlayer player, CreatureStack target, int count)
     {
+        if (target.isDead)
+        {
+            return;
+        }
+
         target.AddEffectToList(new CreatureStackEffect { builder = effect, player = player, rounds = count });
         UpdateEffects(target);
     }

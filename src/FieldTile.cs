@@ -68,11 +68,12 @@ public class FieldTile : MonoBehaviour
     public CreatureStack creature { get; set; }
 
     /// <summary>
-    /// Axial coordinates, so each neighbour is a fixed step away (Utilities.Directions).
+    /// Axial coordinates, so each neighbour is a fixed step away (Utilities.Directions); a row is
+    /// one wider than the field, so a step past its end lands on no tile.
     /// </summary>
     public int index
     {
-        get { return row * Utilities.FieldWidth + column; }
+        get { return row * Utilities.IndexStride + column; }
     }
 
     public void DetachPlaceable(FieldObject placeable)

@@ -7,8 +7,13 @@ public static class Utilities
     public const int FieldHeight = 5;
 
     /// <summary>
+    /// A row's index step: one more than the field's width, so rows never touch.
+    /// </summary>
+    public const int IndexStride = FieldWidth + 1;
+
+    /// <summary>
     /// Index steps to the six neighbours: east, west, south-east, north-west, north-east,
     /// south-west.
     /// </summary>
-    public static readonly int[] Directions = { 1, -1, FieldWidth, -FieldWidth, 1 - FieldWidth, FieldWidth - 1 };
+    public static readonly int[] Directions = { 1, -1, IndexStride, -IndexStride, 1 - IndexStride, IndexStride - 1 };
 }

@@ -109,6 +109,8 @@ public class BattleTests : BattleTest
         Assert.Null(Tile(15).creature);
         Assert.Contains(wulf, Tile(15).deadCreatures);
         Assert.DoesNotContain(wulf, Scene.enemyPlayer.aliveArmy);
+        Scene.AddEffect(Resources.Load<CreatureStackEffectBuilder>("Frozen"), null, wulf, 2);
+        Assert.False(wulf.hasEffects);
         Frames(10);
         Assert.False(script.ran);
         Frames(10);
@@ -150,11 +152,12 @@ public class BattleTests : BattleTest
     [InlineData("skipTurn")]
     [InlineData("DontRetaliate")]
     [InlineData("far")]
+    [InlineData("nextRow")]
     public void RetaliationIsBlocked(string reason)
     {
         Frames(1);
         var peon = At(8);
-        var wulf = Add("Wulf", Scene.enemyPlayer, reason == "far" ? 10 : 9, 3);
+        var wulf = Add("Wulf", Scene.enemyPlayer, reason == "far" ? 10 : reason == "nextRow" ? 7 : 9, 3);
         peon.isDead = reason == "dead";
         wulf.creature.attributes.custom = new JObject { [reason] = true };
         if (reason == CreatureStack.DontRetaliateKey)

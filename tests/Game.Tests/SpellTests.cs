@@ -28,6 +28,10 @@ public class SpellTests : BattleTest
         Assert.Equal("9", Scene.rageButton.text.text);
         Assert.False(Cast(3, 15));
         Scene.NextRound();
+        // The Dispell's sequence still runs: nothing is cast or spent.
+        Assert.False(Cast(3, 15));
+        Assert.Equal(new[] { 9, 0, 1 }, new[] { Scene.userPlayer.mana, Scene.userPlayer.spellsCast, Scene.actionNumber });
+        Frames(2);
         Scene.userPlayer.mana = 1;
         Assert.False(Cast(0, 15));
         Assert.Equal(new[] { 1, 0, 1 }, new[] { Scene.userPlayer.mana, Scene.userPlayer.spellsCast, Scene.actionNumber });
@@ -56,6 +60,7 @@ public class SpellTests : BattleTest
         Scene.AddEffect(Resources.Load<CreatureStackEffectBuilder>("Frozen"), null, At(15), 3);
         At(15).isDead = dead;
         Assert.True(Cast(3, 16));
+        Frames(2);
         Cast(3, 15);
         Assert.Equal(kept, At(15).hasEffects);
     }
@@ -65,6 +70,7 @@ public class SpellTests : BattleTest
     {
         Start(5);
         At(31).Die(Scene.StartAction(), null, null);
+        Frames(20);
         Cast(1, 8);
         // 200 × 0.05 to 0.1 × (1 + 0.1 × 5) of the wulfs' 90.
         Assert.Equal(new[] { 15, 30 }, new[] { Spell(1).damage.minValue, Spell(1).damage.maxValue });
@@ -102,15 +108,21 @@ public class SpellTests : BattleTest
         Start(5);
         Cast(4, 15);
         Assert.Null(Find("IceTrap(Clone)"));
+        Frames(2);
         Cast(4, 16);
         var trap = Find<Trap>("IceTrap(Clone)");
         Assert.Equal(new[] { 10f, 20f, 1.5f }, new[] { trap.damage.minValue, trap.damage.maxValue, trap.damageFactor });
         Assert.Same(trap, Tile(16).placeables[0]);
-        Frames(20);
+        Frames(5);
+        Assert.InRange(trap.GetComponent<PPOpacityController>().opacity, 0.1f, 0.9f);
+        Frames(15);
         Assert.Equal(1f, trap.GetComponent<PPOpacityController>().opacity);
 
-        var own = Add("Wulf", Scene.userPlayer, 17, 1);
+        var own = Add("Wulf", Scene.userPlayer, 16, 1);
         Scene.AnimateTileActions(own, Scene.StartAction());
+        Frames(2);
+        Assert.Equal(18f, own.totalHitPoints);
+        Assert.Same(trap, Tile(16).placeables[0]);
         var wulf = Add("Wulf", Scene.enemyPlayer, 16, 5);
         Scene.AnimateTileActions(wulf, Scene.StartAction());
         Frames(2);
@@ -120,18 +132,25 @@ public class SpellTests : BattleTest
     }
 
     [Fact]
-    public void SummonedJinnsFadeInAndOnlyTheNewestTwoStay()
+    public void SummonedJinnsFadeInThenMeetTheirTileAndOnlyTheNewestTwoStay()
     {
         Start(0);
+        Find<JungleTrap>("JungleTrap").probability = 1f;
         Cast(5, 16);
+        Frames(20);
         Cast(5, 17);
-        Cast(5, 18);
-        var jinn = At(18);
+        Frames(20);
+        Cast(5, 19);
+        var jinn = At(19);
         // 200 × 0.5 to 0.6 over 25 each.
         Assert.Equal(4, jinn.count);
         Assert.Contains(jinn, Scene.userPlayer.aliveArmy);
-        Frames(20);
-        Assert.Equal(1f, jinn.creature.opacityController.opacity);
+        Frames(5);
+        Assert.InRange(jinn.creature.opacityController.opacity, 0.1f, 0.9f);
+        Assert.NotEmpty(Tile(19).placeables);
+        Frames(70);
+        Assert.Empty(Tile(19).placeables);
+        Assert.True(jinn.isDead);
         Assert.Null(At(16));
         Assert.NotNull(At(17));
     }
