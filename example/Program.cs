@@ -144,6 +144,12 @@ public static class Program
         {
             return " text=\"" + mesh.text + "\"";
         }
+        var background = c as BackgroundSprite;
+        if (background != null)
+        {
+            var r = background.uvArea;
+            return string.Format(CultureInfo.InvariantCulture, " crop=({0:0.##}, {1:0.##}, {2:0.##}, {3:0.##}) size=({4:0.##}, {5:0.##})", r.x, r.y, r.width, r.height, background.backgroundSize.x, background.backgroundSize.y);
+        }
         var controller = c as PPOpacityController;
         if (controller != null)
         {

@@ -38,8 +38,9 @@ public class WorldMapXPBar : MonoBehaviour
 		int levelXP = p.LevelTable [p.Level].XP - p.LevelTable [p.Level - 1].XP;
 		int xp = Mathf.Max (0, Mathf.Min (levelXP, p.XP - p.LevelTable [p.Level - 1].XP));
 		
-		// Crops the unearned part of the uncropped width on the right, e.g. width 100, 40 of 200 earned: crop 80.
-		xpFill.crop.right = Mathf.FloorToInt (xpFill.width * (levelXP - xp) / levelXP);
+		Rect r = xpFill.GetSpriteArea ();
+		// Crops the unearned part on the right, e.g. width 100, 40 of 200 earned: crop 80.
+		xpFill.crop.right = Mathf.FloorToInt (r.width * (levelXP - xp) / levelXP);
 		xpFill.UpdateCrop ();
 	}
 }

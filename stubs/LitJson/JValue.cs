@@ -115,6 +115,5 @@ public static class JValueExtensions
     public static bool Bool(this JValue value, string key) => To<bool>((value as JObject)?[key]);
     public static JArray Array(this JObject value, string key) => value?[key] as JArray;
     public static JObject Object(this JObject value, string key) => value?[key] as JObject;
-    public static int Int(this JArray value, int index) => To<int>(At(value, index));
     public static string String(this JArray value, int index) => To<string>(At(value, index));
 }

@@ -62,11 +62,6 @@ public class PPGraphicsCore : AutoSingletonBehaviour<PPGraphicsCore>
 
     void Start()
     {
-        if (!camera)
-        {
-            gameObject.AddComponent<Camera>();
-        }
-
         if (originalCameraSize <= 0f)
         {
             originalCameraSize = camera.orthographicSize;

@@ -100,9 +100,12 @@ public class PPSprite : PPOpaqueBehaviour
         _events[name] = handlers + handler;
     }
 
-    public virtual Rect GetSpriteArea()
+    public Rect GetSpriteArea()
     {
-        return Area(0, 0, 0, 0);
+        Vector2 size = frameSize;
+        float sx = Mathf.Abs(scale.x);
+        float sy = Mathf.Abs(scale.y);
+        return new Rect(offset.x - size.x / 2f * sx, offset.y - size.y / 2f * sy, size.x * sx, size.y * sy);
     }
 
     public virtual void Start()
@@ -139,15 +142,6 @@ public class PPSprite : PPOpaqueBehaviour
         }
     }
 
-    private protected Rect Area(int left, int right, int top, int bottom)
-    {
-        Vector2 size = frameSize;
-        float sx = Mathf.Abs(scale.x);
-        float sy = Mathf.Abs(scale.y);
-        return new Rect(offset.x + (left - size.x / 2f) * sx, offset.y + (bottom - size.y / 2f) * sy,
-            Mathf.Max(0f, size.x - left - right) * sx, Mathf.Max(0f, size.y - top - bottom) * sy);
-    }
-
     PPSpriteBundle.Clip ClipOf(string name)
     {
         if (string.IsNullOrEmpty(name))
@@ -171,27 +165,15 @@ public class PPSpriteCrop
 public class PPCroppedSprite : PPSprite
 {
     public PPSpriteCrop crop = new PPSpriteCrop();
-    PPSpriteCrop _applied = new PPSpriteCrop();
 
     public float width
     {
         get { return frameSize.x; }
     }
 
-    public override void Start()
-    {
-        base.Start();
-        UpdateCrop();
-    }
-
+    // The crop would cut the drawn image; there are no pixels, and the sprite's area stays its whole frame.
     public void UpdateCrop()
     {
-        _applied = new PPSpriteCrop { left = crop.left, right = crop.right, top = crop.top, bottom = crop.bottom };
-    }
-
-    public override Rect GetSpriteArea()
-    {
-        return Area(_applied.left, _applied.right, _applied.top, _applied.bottom);
     }
 }
 

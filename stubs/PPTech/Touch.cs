@@ -61,7 +61,6 @@ namespace PPTech
 
     public class PPTouchLayer
     {
-        Camera _camera;
         internal readonly List<PPTouchInfo> touches = new List<PPTouchInfo>();
 
         public IEnumerable<PPTouchInfo> Touches
@@ -73,8 +72,7 @@ namespace PPTech
 
         public Camera camera
         {
-            get { return _camera ? _camera : Camera.main; }
-            set { _camera = value; }
+            get { return Camera.main; }
         }
     }
 

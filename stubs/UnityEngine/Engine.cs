@@ -8,10 +8,8 @@ namespace UnityEngine;
 // Orthographic: the view is 2 × orthographicSize high, aspect times as wide, centred on the camera.
 public class Camera : Behaviour
 {
-    [SerializeField] float? fixedAspect;
-
     [field: SerializeField] public float orthographicSize { get; set; } = 5;
-    public float aspect { get => fixedAspect ?? (float)Screen.width / Screen.height; set => fixedAspect = value; }
+    public float aspect => (float)Screen.width / Screen.height;
     public static Camera main => Host.scene.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 
     Vector3 half => new(orthographicSize * aspect, orthographicSize, 1);
@@ -135,11 +133,6 @@ public sealed class SerializeField : Attribute
 {
 }
 
-[AttributeUsage(AttributeTargets.Field)]
-public sealed class HideInInspector : Attribute
-{
-}
-
 [AttributeUsage(AttributeTargets.Class)]
 public sealed class SelectionBaseAttribute : Attribute
 {
@@ -148,11 +141,7 @@ public sealed class SelectionBaseAttribute : Attribute
 [AttributeUsage(AttributeTargets.Field)]
 public sealed class RangeAttribute : Attribute
 {
-    public readonly float min, max;
-
     public RangeAttribute(float min, float max)
     {
-        this.min = min;
-        this.max = max;
     }
 }

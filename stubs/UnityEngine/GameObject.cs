@@ -50,7 +50,6 @@ public sealed class GameObject : Object
     }
 
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-    public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
     public T[] GetComponents<T>() => components.OfType<T>().ToArray();
     public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
@@ -98,7 +97,6 @@ public class Component : Object
     public override string name { get => go.name; set => go.name = value; }
     public Camera camera => GetComponent<Camera>();
     public T GetComponent<T>() => go.GetComponent<T>();
-    public Component GetComponent(Type type) => go.GetComponent(type);
     public T[] GetComponents<T>() => go.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
@@ -146,9 +144,7 @@ public class Transform : Component
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
     public Matrix4x4 localToWorldMatrix => default;
-    public Transform Find(string name) => name.Split('/').Aggregate(this, (t, part) => t?.children.Find(c => c.name == part));
     public void Translate(float x, float y, float z) => position += new Vector3(x, y, z);
-    public void Translate(Vector3 translation) => position += translation;
 
     public Vector3 position
     {

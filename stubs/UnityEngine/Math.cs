@@ -12,7 +12,6 @@ public static class Mathf
     public const float Epsilon = float.Epsilon;
     public static float Sin(float f) => (float)Math.Sin(f);
     public static float Abs(float f) => Math.Abs(f);
-    public static int Abs(int value) => Math.Abs(value);
     public static float Min(float a, float b) => a < b ? a : b;
     public static int Min(int a, int b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
@@ -49,7 +48,6 @@ public struct Vector2
     public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new(-a.x, -a.y);
     public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
     public static Vector2 operator *(float d, Vector2 a) => a * d;
     public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
@@ -78,14 +76,11 @@ public struct Vector3
     public static Vector3 zero => new(0, 0, 0);
     public static Vector3 one => new(1, 1, 1);
     public float sqrMagnitude => x * x + y * y + z * z;
-    public float magnitude => (float)Math.Sqrt(sqrMagnitude);
     public static Vector3 Scale(Vector3 a, Vector3 b) => new(a.x * b.x, a.y * b.y, a.z * b.z);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => a * d;
-    public static Vector3 operator /(Vector3 a, float d) => new(a.x / d, a.y / d, a.z / d);
     public static bool operator ==(Vector3 lhs, Vector3 rhs) => (lhs - rhs).sqrMagnitude < 1e-10f;
     public static bool operator !=(Vector3 lhs, Vector3 rhs) => !(lhs == rhs);
     public override string ToString() => Invariant($"({x:F2}, {y:F2}, {z:F2})");

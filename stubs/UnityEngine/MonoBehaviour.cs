@@ -15,7 +15,6 @@ public class MonoBehaviour : Behaviour
 
     public Coroutine StartCoroutine(string methodName) => Send(methodName) is IEnumerator e ? StartCoroutine(e) : null;
     public void StopCoroutine(IEnumerator routine) => Stop(c => c.routine == routine);
-    public void StopCoroutine(Coroutine routine) => Stop(c => c == routine);
     public void StopAllCoroutines() => Stop(c => true);
     internal override void Changed() => Refresh();
 

@@ -61,8 +61,10 @@ public class PopupTests : SceneTest
         Assert.Equal("", Find<PPSprite>("weaponSlot").currentSprite);
         Play("frames 9");
         Assert.Equal("sword", Find<PPSprite>("weaponSlot").currentSprite);
+        Play("tap okButton", "frames 10");
+        Assert.Equal(0, Count("heroPopup(Clone)"));
 
-        Play("tap armyButton", "frames 20");
+        Play("tap openHero", "frames 10", "tap armyButton", "frames 20");
         Assert.Equal(0, Count("heroPopup(Clone)"));
         Assert.Equal("Peon 5", Find<TextMesh>("armySlot0").text);
         Play("tap okButton", "frames 10");
@@ -165,6 +167,7 @@ public class PopupTests : SceneTest
         {
             Assert.Equal(title, Tables.Attributes[3].GetLocalizedTitle());
             Assert.Equal(message, Localization.GetMessageFormat("LevelUp.NewSkillPoints", 4));
+            Assert.Equal("No.Such.Key", Localization.GetMessage("No.Such.Key"));
         }
         finally
         {

@@ -146,6 +146,7 @@ public class WorldMapTests : SceneTest
         Assert.Equal(200, fill.crop.right);
         Save.Current.Player.Gold = 250;
         Save.Current.Player.XP = 100;
+        Assert.Equal(100, fill.crop.right);
         Save.Current.Player.XP = 150;
         Assert.Equal("250", Find<TextMesh>("goldBar").text);
         Assert.Equal("150/200", Find<TextMesh>("xpText").text);
@@ -237,11 +238,13 @@ public class WorldMapTests : SceneTest
     public void DebugPanelSavesAndLoadsSlotsThenReloadsTheLevel(string save, string load)
     {
         Load("worldmap");
-        Play("frames 2", save);
+        Play("frames 2");
+        Save.Current.Player.Gold = 40;
+        Play(save);
         Save.Current.Player.Gold = 70;
         var map = WorldMap.current;
         Play(load);
-        Assert.Equal(0, Save.Current.Player.Gold);
+        Assert.Equal(40, Save.Current.Player.Gold);
         Assert.NotSame(map, WorldMap.current);
     }
 
