@@ -640,7 +640,7 @@ public class CreatureStack : FieldObject, IBattleSceneActor
         }
 
         var dieOnNormalDamage = true;
-        // Scripts may change the value or stop death even at zero health.
+        // Scripts may change the value or clear the flag to kill the stack with health left.
         creature.RunTakeDamageScripts(animationSequence, attacker, action, action != null ? action.player : null, ref value, ref dieOnNormalDamage);
 
         stackHealth -= value;
@@ -715,7 +715,7 @@ public class CreatureStack : FieldObject, IBattleSceneActor
         indication.healthBar.opacity.opacity = 0f;
 
         var deadAnim = creature.SetDead();
-        if (deadAnim != null)
+        if (deadAnim != null && animationSequence != null)
         {
             // Death scripts wait until the death animation ends.
             animationSequence.Monitor(deadAnim);

@@ -244,6 +244,7 @@ public class WorldMapView : MonoBehaviour
 			dx = intensity * Mathf.Sin (Mathf.PI * 25 * time);
 			
 			pos.x = Mathf.Clamp (_shakeOrigin.x + dx, _cameraMin.x, _cameraMax.x);
+			pos.y = _shakeOrigin.y;
 			_cameraTransform.position = pos;
 			
 			// Lasts intensity / intensityDecay seconds; a decay of zero or below never ends.

@@ -96,7 +96,7 @@ public class BattleTests : BattleTest
     }
 
     [Fact]
-    public void KilledStackLeavesACorpseAndRunsDeathScriptsAfterItsAnimation()
+    public void KilledStackLeavesACorpseAndRunsDeathScriptsAfterItsAnimationOrAtOnceWithoutOne()
     {
         Frames(1);
         var wulf = At(15);
@@ -115,6 +115,12 @@ public class BattleTests : BattleTest
         Assert.False(script.ran);
         Frames(10);
         Assert.True(script.ran);
+
+        var peon = At(8);
+        var peonScript = peon.creature.gameObject.AddComponent<DeathScript>();
+        peon.TakeActionDamage(null, null, new ActionDamage { type = ActionDamageType.Physical, minValue = 999, maxValue = 999 }, 1f, null);
+        Assert.True(peon.isDead);
+        Assert.True(peonScript.ran);
     }
 
     [Theory]

@@ -95,7 +95,7 @@ public class WorldMapTests : SceneTest
         View.Focus(new Vector2(600f, -700f));
         View.Shake(20f, 10f);
         Play("hover 500 10", "frames 9", "hover 500 400");
-        Assert.Equal(-700f, Camera.y);
+        Assert.Equal(-800f, Camera.y);
         Assert.NotEqual(600f, Camera.x);
         View.StopShake();
         Assert.Equal(new Vector3(600f, -800f, -100f), Camera);
