@@ -544,8 +544,8 @@ public class CreatureStack : FieldObject, IBattleSceneActor
 
         var creatureMaxHealth = GetEffectiveAttributes().maxHitPoints;
         // Overhealed top creatures keep the surplus aside so it is not counted.
-        var missingHealth = Mathf.Max(0, hitPoints - creatureMaxHealth);
-        var healingStackHealth = Mathf.Max(0, count - 1) * creatureMaxHealth + (hitPoints - missingHealth);
+        var surplusHealth = Mathf.Max(0, hitPoints - creatureMaxHealth);
+        var healingStackHealth = Mathf.Max(0, count - 1) * creatureMaxHealth + (hitPoints - surplusHealth);
 
         var newHealth = healingStackHealth + value;
         if (mode == CreatureStackHealing.HitPointsOnly)
@@ -573,7 +573,7 @@ public class CreatureStack : FieldObject, IBattleSceneActor
         count = (newHealth - 1) / creatureMaxHealth + 1;
 
         var oldHitPoints = hitPoints;
-        hitPoints = newHealth - (count - 1) * creatureMaxHealth + missingHealth;
+        hitPoints = newHealth - (count - 1) * creatureMaxHealth + surplusHealth;
 
         if (count != oldCount)
         {

@@ -71,11 +71,11 @@ namespace Braveland.Book2
             if (!target.IsFreeForCreature(creature)) return;
 
             Book2.GameData.Player player = Book2.GameData.Player.Current;
-            int hitPoints = Mathf.FloorToInt(Random.Range(minFactor, maxFactor)*player.GetAttributeValue(PlayerAttribute.Leadership)*(1.0f+wisdomBonus*player.GetAttributeValue(PlayerAttribute.Wisdom)));
-            // The stack size is hit points divided by the creature's leadership cost, at least 1.
+            int leadership = Mathf.FloorToInt(Random.Range(minFactor, maxFactor)*player.GetAttributeValue(PlayerAttribute.Leadership)*(1.0f+wisdomBonus*player.GetAttributeValue(PlayerAttribute.Wisdom)));
+            // The stack size is leadership points divided by the creature's leadership cost, at least 1.
             // Example: 45 points at cost 10 gives 4.
-            int skill = Mathf.Max(1, hitPoints/creature.metadata.leadership);
-            _stack = SingletonBehaviour<BattleScene>.current.InstantiateCreature(creature, this.player, target, skill);
+            int count = Mathf.Max(1, leadership/creature.metadata.leadership);
+            _stack = SingletonBehaviour<BattleScene>.current.InstantiateCreature(creature, this.player, target, count);
             _stack.isSummoned = true;
             _stack.creature.Look(this.player.onRightSide);
             // Prefers the opacity controller and falls back to the sprite.
