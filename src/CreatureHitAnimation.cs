@@ -69,7 +69,7 @@ public class CreatureHitAnimation : MonoBehaviour, IAnimation
 
         var pos = stack.transform.position;
         // Fixed depth keeps the bar in front of the creature sprites.
-        pos.z = 40f;
+        pos.z = BattleMapLayers.Indicators;
 
         transform.position = pos;
     }

@@ -526,7 +526,7 @@ public class CreatureStack : FieldObject, IBattleSceneActor
             {
                 critical = true;
 
-                critMultiplier = 1.5f;
+                critMultiplier = Global.CriticalFactor;
             }
         }
 

@@ -156,7 +156,7 @@ public class BattleTests : BattleTest
     [InlineData("dead")]
     [InlineData("missing")]
     [InlineData("skipTurn")]
-    [InlineData("DontRetaliate")]
+    [InlineData(CreatureStack.DontRetaliateKey)]
     [InlineData("far")]
     [InlineData("nextRow")]
     public void RetaliationIsBlocked(string reason)

@@ -91,13 +91,13 @@ public class DataTests : SceneTest
         Assert.Equal("Wizard.IceArrow", iceArrow.className);
         Assert.True(player.AddSpell(iceArrow));
         Assert.False(player.AddSpell(iceArrow));
-        for (int i = 1; i <= 10; i++)
+        for (int i = 1; i <= Book2Player.SpellCount; i++)
         {
             var go = new GameObject("spell");
             go.SetActive(false);
             var spell = go.AddComponent<IceArrowSpell>();
             spell.className = "Spell" + i;
-            Assert.Equal(i < 10, player.AddSpell(spell));
+            Assert.Equal(i < Book2Player.SpellCount, player.AddSpell(spell));
         }
         var ring = Item.Find("WisdomRing");
         player.EquipItem(ring);

@@ -15,7 +15,7 @@ namespace Braveland.Book2
         /// </summary>
         protected override void ConfigureSpecial()
         {
-            Braveland.GameData.ProductsManager.CurrentProductId = 1;
+            Braveland.GameData.ProductsManager.CurrentProductId = (int)Braveland.GameData.ProductId.Book2;
 
             Camera camera = PPGraphicsCore.current.camera;
             float screenAspect = camera.aspect;

@@ -85,7 +85,7 @@ namespace Braveland.Book2.GameData
 		public int GetSkillPointsToLevelUp(int level)
 		{
 			// No difference in skill points need
-			return 3;
+			return Tables.SkillPointsPerLevel;
 		}
 
 		public bool LevelUp(int skillPoints)
