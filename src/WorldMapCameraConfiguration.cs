@@ -14,7 +14,7 @@ public class WorldMapCameraConfiguration : MonoBehaviour
 
 	void OnPPGraphicsCoreConfigured ()
 	{
-		Camera c = camera as Camera;
+		Camera c = camera;
 		PPGraphicsCore gfx = AutoSingletonBehaviour<PPGraphicsCore>.current;
 
 		float orthoSize = gfx.originalCameraSize;

@@ -139,8 +139,7 @@ namespace Braveland.Book2.GameData
 
 				for(int i=0;i<Attributes.Length;i++)
 				{
-					int val = AttributeBonuses[Attributes[i]];
-					attrValues[i] = val;
+					attrValues[i] = AttributeBonuses[Attributes[i]];
 				}
 
 				// Add items
